@@ -230,7 +230,7 @@ namespace dralaria
 
                 if (cred == Credit.dorvetec)
                 {
-                    DrawTexture(Content.dorvetec, frontPosition);
+                    DrawTexture(Content.koox, frontPosition);
                     DrawTexture(Content.music, backPosition);
                 }
 
