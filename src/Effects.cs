@@ -34,9 +34,8 @@ namespace dralaria
         {
             if (started)
                 beatCounter++;
-            // The scene change fires on the eighth counted beat; later beats set it again to the
-            // same value.
-            if (beatCounter >= 8)
+            // The scene change fires once, on the eighth counted beat.
+            if (beatCounter == 8)
                 dralaria.scene = Scenes.WayOfLife;
             blurred = true;
         }
