@@ -5,8 +5,8 @@ using OpenTK.Graphics;
 namespace dralaria
 {
     /// <summary>
-    /// Title scene: draws the logo full screen with a second copy of it on top whose alpha ramps up
-    /// over time and resets every other beat, then after eight beats switches the global scene to
+    /// Title scene: draws the logo full screen with the logo blur on top whose alpha ramps up over
+    /// time and resets every other beat, then after eight beats switches the global scene to
     /// WayOfLife.
     /// </summary>
     public class Logo
@@ -95,7 +95,7 @@ namespace dralaria
         /// </summary>
         public void DrawBlur()
         {
-            OpenTK.Graphics.OpenGL.GL.BindTexture(OpenTK.Graphics.OpenGL.TextureTarget.Texture2D, Content.LogoTexture);
+            OpenTK.Graphics.OpenGL.GL.BindTexture(OpenTK.Graphics.OpenGL.TextureTarget.Texture2D, Content.LogoBlurTexture);
             OpenTK.Graphics.OpenGL.GL.Begin(OpenTK.Graphics.OpenGL.BeginMode.Quads);
             OpenTK.Graphics.OpenGL.GL.Color4(1.0f, 1.0f, 1.0f, blurAlpha);
             OpenTK.Graphics.OpenGL.GL.TexCoord2(0, 0);
@@ -303,9 +303,8 @@ namespace dralaria
                 // already triggers the first card.
                 if (beatCounter % 4 == 0)
                 {
-                    // GreetIndex starts at 0 and is incremented before the first draw, so
-                    // Content.Greetings[0] is never shown.
-                    GreetIndex++;
+                    // Each trigger shows the next slot, from Content.Greetings[0] on.
+                    GreetIndex = beatCounter / 4;
                     position = new Vector3(Settings.Width + size, Settings.Height / 2, 0);
                     mover = Mover.movein;
                     alpha = 1;

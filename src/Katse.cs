@@ -113,7 +113,7 @@ namespace dralaria
 
         public void DrawBlur()
         {
-            GL.BindTexture(TextureTarget.Texture2D, Content.LogoTexture);
+            GL.BindTexture(TextureTarget.Texture2D, Content.LogoBlurTexture);
             GL.Begin(BeginMode.Quads);
             GL.Color4(1f, 1f, 1f, blurAlpha);
             GL.TexCoord2(0, 0);

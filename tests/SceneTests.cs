@@ -10,12 +10,13 @@ namespace dralaria.Tests
     public class SceneTests
     {
         [Fact]
-        public void LogoHandsOverToWayOfLifeOnceOnItsEighthCountedBeat()
+        public void LogoDrawsTheBlurAndHandsOverToWayOfLifeOnceOnItsEighthCountedBeat()
         {
             using (var window = new DemoWindow())
             {
                 dralaria.scene = Scenes.Logo;
                 window.Step(0.1);
+                Assert.Equal(Content.LogoBlurTexture, window.BoundTexture);
                 for (int beat = 1; beat < 8; beat++)
                     window.Step(2);
                 Assert.Equal(Scenes.Logo, dralaria.scene);
@@ -93,6 +94,25 @@ namespace dralaria.Tests
                 var left = (Vector3)DemoWindow.Get(credits, "frontPosition");
                 Assert.Equal(held.X, left.X);
                 Assert.True(left.Y > held.Y);
+            }
+        }
+
+        [Fact]
+        public void KatsShowsTheGreetingsFromSlotZeroThenOnlyTheLogo()
+        {
+            using (var window = new DemoWindow())
+            {
+                dralaria.scene = Scenes.Kats;
+                window.Step(0.1);
+                // A card is triggered on every fourth beat from the first: slots 0 to 7, then none.
+                for (int beat = 1; beat < 36; beat++)
+                {
+                    window.Step(2);
+                    if (beat % 4 == 1)
+                        Assert.Equal(beat < 33 ? Content.Greetings[beat / 4] : Content.KatseTexture, window.BoundTexture);
+                }
+                window.Step(2);
+                Assert.Equal(Content.LogoBlurTexture, window.BoundTexture);
             }
         }
     }
