@@ -13,6 +13,8 @@ namespace dralaria
                 {
                     Console.WriteLine("введите длину пароля");
                     string strOfSimbols = Console.ReadLine();
+                    if (strOfSimbols == null)
+                        break;
                     // Non-numeric input throws here and the empty catch restarts the prompt; zero
                     // or negative lengths print an empty line.
                     int num = int.Parse(strOfSimbols);
@@ -24,6 +26,7 @@ namespace dralaria
                     {
                         password += baza[NextIndex(rand, baza.Length)];
                     }
+                    rand.Dispose();
                     Console.WriteLine(password);
                     Console.WriteLine();
                     

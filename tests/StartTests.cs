@@ -22,7 +22,7 @@ namespace dralaria.Tests
         }
 
         [Fact]
-        public void PasswordGeneratorAnswersATypedLengthAndPromptsAgainOnANonNumber()
+        public void PasswordGeneratorAnswersATypedLengthPromptsAgainOnANonNumberAndEndsWithItsInput()
         {
             const string baza = "1234567890qwertyuiopasdfghjklzxcvbnm!@#$%^&*(0-=+?:;-_QWERTYUIOPASDFGHJKLZXCVBNM";
             var info = new ProcessStartInfo("mono", Path.Combine(Path.GetDirectoryName(typeof(StartTests).Assembly.Location), "passgen.exe"))
@@ -44,10 +44,13 @@ namespace dralaria.Tests
                     Assert.Equal(prompt, process.StandardOutput.ReadLine());
                     process.StandardInput.WriteLine("twelve");
                     Assert.Equal(prompt, process.StandardOutput.ReadLine());
+                    process.StandardInput.Close();
+                    Assert.True(process.WaitForExit(10000));
                 }
                 finally
                 {
-                    process.Kill();
+                    if (!process.HasExited)
+                        process.Kill();
                 }
             }
         }
