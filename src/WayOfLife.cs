@@ -18,6 +18,7 @@ namespace dralaria
         int sceneCount = 0;
         bool StartWayOfLife;
         float rotationAcceleration = 1f;
+        float rotationKick = 0f;
         float counter = 0f;
         int i = 0;
 
@@ -63,7 +64,8 @@ namespace dralaria
                 // call.
                 updateWOL = true;
                 // From scene 11 on, each beat kicks the camera spin to 1.5 times speed; Update
-                // decays it back to 1 at 3 per second, so about a sixth of a second.
+                // decays it back to 1 at 3 per second, so about a sixth of a second, and adds the
+                // extra turn to rotationKick.
                 if (sceneCount > 10)
                     rotationAcceleration = 1.5f;
             }
@@ -75,6 +77,7 @@ namespace dralaria
             if (rotationAcceleration > 1f)
                 rotationAcceleration -= Timing.Delta * 3;
             else rotationAcceleration = 1f;
+            rotationKick += Timing.Delta * Timing.BeatTime * (rotationAcceleration - 1f);
 
             // Credits only advance once sceneCount passes 14, though they are drawn every frame.
             if (sceneCount > 14)
@@ -87,10 +90,10 @@ namespace dralaria
             OpenTK.Graphics.OpenGL.GL.MatrixMode(OpenTK.Graphics.OpenGL.MatrixMode.Projection);
             OpenTK.Graphics.OpenGL.GL.LoadMatrix(ref proj);
 
-            // The camera orbits the Y axis at Total times BeatTime radians, scaled by the kick,
-            // with a radius swinging between 7 and 9 and a height of sin(Total).
+            // The camera orbits the Y axis at Total times BeatTime radians, plus the turn the kicks
+            // added, with a radius swinging between 7 and 9 and a height of sin(Total).
             var campos = OpenTK.Vector3.TransformNormal(OpenTK.Vector3.UnitZ,
-                OpenTK.Matrix4.CreateRotationY(Timing.Total * Timing.BeatTime * rotationAcceleration)) *
+                OpenTK.Matrix4.CreateRotationY(Timing.Total * Timing.BeatTime + rotationKick)) *
                 (distance + (float)Math.Sin(Timing.Total));
             campos.Y = (float)Math.Sin(Timing.Total);
             OpenTK.Graphics.OpenGL.GL.MatrixMode(OpenTK.Graphics.OpenGL.MatrixMode.Projection);

@@ -1,4 +1,6 @@
+using System.Reflection;
 using OpenTK;
+using OpenTK.Graphics.OpenGL;
 using Xunit;
 
 namespace dralaria.Tests
@@ -61,11 +63,25 @@ namespace dralaria.Tests
                 Assert.False(cells[7, 7, 7].Alive);
                 Assert.True(cells[2, 2, 2].Alive);
 
+                // From scene 11 a beat speeds the camera's spin up from where it stands.
+                window.Step(1.99);
+                Vector3 before = Camera(wayOfLife);
+                window.Step(0.02);
+                Assert.True((Camera(wayOfLife) - before).Length < 0.5f);
+
                 for (int beat = 0; beat < 40 && dralaria.scene == Scenes.WayOfLife; beat++)
                     window.Step(2);
                 Assert.Equal(Scenes.Kats, dralaria.scene);
                 Assert.Equal(28, (int)DemoWindow.Get(wayOfLife, "sceneCount"));
             }
+        }
+
+        static Vector3 Camera(object wayOfLife)
+        {
+            wayOfLife.GetType().GetMethod("UpdateCamera", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(wayOfLife, null);
+            Matrix4 view;
+            GL.GetFloat(GetPName.ModelviewMatrix, out view);
+            return view.Inverted().Row3.Xyz;
         }
 
         [Fact]
