@@ -46,7 +46,7 @@ namespace dralaria
         {
             // The logo is drawn as a flat overlay, so depth testing must be off or the quads could
             // be rejected by earlier geometry.
-            OpenTK.Graphics.OpenGL.GL.Disable(OpenTK.Graphics.OpenGL.EnableCap.DepthTest); ;
+            OpenTK.Graphics.OpenGL.GL.Disable(OpenTK.Graphics.OpenGL.EnableCap.DepthTest);
 
             // This resets whatever matrix mode is current before the switch, and then the
             // projection; the ortho maps one unit to one pixel with y pointing down.

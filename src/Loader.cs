@@ -44,7 +44,7 @@ namespace dralaria
                         raiser -= Timing.Delta * 0.13f;
                     // The fill is capped at 1.2 so the bar stops growing shortly past the done
                     // point.
-                    perc = (float)Math.Min(perc + Timing.Delta * speed, 1.2f);
+                    perc = Math.Min(perc + Timing.Delta * speed, 1.2f);
                 }
                 delay -= Timing.Delta;
                 if (perc >= 1)

@@ -44,7 +44,7 @@ namespace dralaria
             GL.BindTexture(TextureTarget.Texture2D, Content.KatseTexture);
 
             GL.Begin(BeginMode.Quads);
-            GL.Color3((float)1, 1f, 1);
+            GL.Color3(1f, 1f, 1f);
             DrawQuad();
             GL.End();
 
