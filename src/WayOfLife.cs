@@ -20,7 +20,7 @@ namespace dralaria
         float rotationAcceleration = 1f;
         float rotationKick = 0f;
         float counter = 0f;
-        int i = 0;
+        int beatCounter = 0;
 
         float r = 1f;
         float g = 0.349f;
@@ -35,8 +35,7 @@ namespace dralaria
                 for (int j = 0; j < range; j++)
                     for (int k = 0; k < range; k++)
                         cells[i, j, k] = new Cell();
-            // The first beat handler sets counter four seconds past the current show time; nothing
-            // else here reads it.
+            // Sets counter four seconds past the current show time; nothing else here reads it.
             counter = Timing.Total + 4;
             sceneCount = -1;
             // The handler stays subscribed for the life of the program; beats before Update first
@@ -53,9 +52,9 @@ namespace dralaria
         {
             if (started)
             {
-                i++;
+                beatCounter++;
                 if (Timing.BeatCount > 10)
-                    if (i % 2 == 0)
+                    if (beatCounter % 2 == 0)
                     {
                         sceneCount++;
                         SwitchScene();
@@ -268,8 +267,8 @@ namespace dralaria
         {
             UpdateCamera();
             OpenTK.Graphics.OpenGL.GL.Begin(OpenTK.Graphics.OpenGL.BeginMode.Quads);
-            int death = 6;
-            int born = 7;
+            int minNeighbors = 6;
+            int maxNeighbors = 7;
             for (int i = 0; i < range; i++)
                 for (int j = 0; j < range; j++)
                     for (int k = 0; k < range; k++)
@@ -295,12 +294,12 @@ namespace dralaria
                             {
                                 // A live cell survives only with 6 or 7 counted cells, and a dead
                                 // one comes alive with exactly 6 or 7.
-                                if (neighbors < death || neighbors > born)
+                                if (neighbors < minNeighbors || neighbors > maxNeighbors)
                                     cells[i, j, k].Alive = false;
                             }
                             else
                             {
-                                if (neighbors >= death && neighbors <= born)
+                                if (neighbors >= minNeighbors && neighbors <= maxNeighbors)
                                     cells[i, j, k].Alive = true;
                             }
                         }
