@@ -31,7 +31,7 @@ namespace dralaria
                     Console.WriteLine();
                     
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     
                 }
