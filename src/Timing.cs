@@ -11,7 +11,7 @@ namespace dralaria
     { 
         public static event EventHandler Beat;
         public static float BeatTime;
-        private static float beatCounter;
+        private static float beatTimer;
         public static int BeatCount = 0;
         public static float Delta;
         public static float Total { get; private set; }
@@ -27,20 +27,20 @@ namespace dralaria
         {
             Delta = (float)deltaTime;
             Total += Delta;
-            beatCounter += Delta;
-            if (beatCounter >= BeatTime * 4)
+            beatTimer += Delta;
+            if (beatTimer >= BeatTime * 4)
             {
                 BeatCount++;
                 OnBeat(EventArgs.Empty);
-                // The counter is reset to zero instead of having the period subtracted, so the
+                // The timer is reset to zero instead of having the period subtracted, so the
                 // leftover part of the frame is lost and beats drift slightly late.
-                beatCounter = 0;
+                beatTimer = 0;
             }
         }
 
         public static void Reset()
         {
-            Total = beatCounter = 0;
+            Total = beatTimer = 0;
         }
 
         protected static void OnBeat(EventArgs e)
